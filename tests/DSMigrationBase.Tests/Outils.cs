@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Mono.Data.Sqlite;
+
+namespace DSMigrationBase.Tests
+{
+	/// <summary>
+	/// Outils des tests : dossiers temporaires, dossier d'exemple, réglages, boîtes de message.
+	/// </summary>
+	internal static class Outils
+	{
+		public static string Bin { get { return AppDomain.CurrentDomain.BaseDirectory; } }
+
+		public static string DossierTemporaire()
+		{
+			string dossier = Path.Combine(Path.GetTempPath(), "dsmig-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dossier);
+			return dossier;
+		}
+
+		/// <summary>
+		/// Crée le dossier de paie d'exemple (stubs/dossier_exemple.sql) dans le fichier donné.
+		/// </summary>
+		public static string CreeDossierExemple(string fichier)
+		{
+			using (SqliteConnection cnx = new SqliteConnection("Data Source=" + fichier))
+			{
+				cnx.Open();
+				using (SqliteCommand cmd = new SqliteCommand(File.ReadAllText(Path.Combine(Bin, "dossier_exemple.sql")), cnx))
+					cmd.ExecuteNonQuery();
+			}
+			return fichier;
+		}
+
+		/// <summary>
+		/// Première colonne de chaque ligne d'une requête sur un fichier SQLite.
+		/// </summary>
+		public static List<object> Lit(string fichier, string requete)
+		{
+			List<object> valeurs = new List<object>();
+			using (SqliteConnection cnx = new SqliteConnection("Data Source=" + fichier))
+			{
+				cnx.Open();
+				using (SqliteCommand cmd = new SqliteCommand(requete, cnx))
+				using (SqliteDataReader dr = cmd.ExecuteReader())
+					while (dr.Read())
+						valeurs.Add(dr.GetValue(0));
+			}
+			return valeurs;
+		}
+
+		/// <summary>
+		/// Change un réglage appSettings du fichier de configuration des tests.
+		/// </summary>
+		public static void Reglage(string cle, string valeur)
+		{
+			Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+			config.AppSettings.Settings.Remove(cle);
+			if (valeur != null)
+				config.AppSettings.Settings.Add(cle, valeur);
+			config.Save();
+			ConfigurationManager.RefreshSection("appSettings");
+		}
+
+		/// <summary>
+		/// Runs the action on a UI thread, as Application.Run does for the program, and answers each
+		/// message box it shows (Yes or OK). Returns the texts of the message boxes, in order.
+		/// </summary>
+		public static List<string> Ecran(Action action)
+		{
+			List<string> messages = new List<string>();
+			Exception erreur = null;
+			Thread ui = new Thread(() =>
+			{
+				SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+				try { action(); }
+				catch (Exception ex) { erreur = ex; }
+			});
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.Start();
+			HashSet<Form> vues = new HashSet<Form>();
+			Stopwatch chrono = Stopwatch.StartNew();
+			while (!ui.Join(100))
+			{
+				if (chrono.Elapsed > TimeSpan.FromMinutes(3))
+					throw new TimeoutException(string.Join(" / ", messages));
+				Form[] forms;
+				try { forms = Application.OpenForms.Cast<Form>().ToArray(); }
+				catch (InvalidOperationException) { continue; }
+				foreach (Form boite in forms.Where(f => f.GetType().Name == "MessageBoxForm" && f.IsHandleCreated && f.Visible))
+				{
+					if (!vues.Add(boite))
+						continue;
+					messages.Add((string)boite.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(boite));
+					boite.BeginInvoke(new Action(() => boite.DialogResult = messages.Last().EndsWith("?") ? DialogResult.Yes : DialogResult.OK));
+				}
+			}
+			if (erreur != null)
+				throw new TargetInvocationException(erreur);
+			return messages;
+		}
+
+		/// <summary>
+		/// Clicks the "OK" button of the message boxes shown on the X display by another application
+		/// domain, while the function runs. Returns the function's result and how many were closed.
+		/// </summary>
+		public static T BoitesX<T>(Func<T> fonction, out int fermees)
+		{
+			int compte = 0;
+			bool fini = false;
+			Thread clic = new Thread(() =>
+			{
+				while (!fini)
+				{
+					foreach (string fenetre in _xdotool("search --onlyvisible --name ^OK$").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+					{
+						_xdotool("mousemove --window " + fenetre + " 5 5 click 1");
+						compte++;
+					}
+					Thread.Sleep(300);
+				}
+			});
+			clic.Start();
+			try { return fonction(); }
+			finally { fini = true; clic.Join(); fermees = compte; }
+		}
+
+		private static string _xdotool(string arguments)
+		{
+			using (Process p = Process.Start(new ProcessStartInfo("xdotool", arguments) { UseShellExecute = false, RedirectStandardOutput = true }))
+			{
+				string sortie = p.StandardOutput.ReadToEnd();
+				p.WaitForExit();
+				return sortie;
+			}
+		}
+
+		public static T Champ<T>(object objet, string nom)
+		{
+			return (T)objet.GetType().GetField(nom, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(objet);
+		}
+
+		public static void Clic(object form, string methode)
+		{
+			form.GetType().GetMethod(methode, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+		}
+	}
+}

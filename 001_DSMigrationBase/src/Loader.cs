@@ -48,9 +48,12 @@ namespace DSMigrationBase
 
         public List<String> ChargeCachePaie(bool creation, object typeSGBDobj, string fichierSdf, string serveur, string baseDonnees, string login, byte[] motPasse, bool SSPI, ref string message)
         {
-            // The message is passed by value, so a change the component makes to it does not reach
-            // the caller's ref argument.
-            return (List<string>)DllAccessorHelper.InvokeMethod("ChargeCachePaie", Migration, creation, typeSGBDobj, fichierSdf, serveur, baseDonnees, login, motPasse, SSPI, message);
+            // The message is passed in the argument array, and the component's change to it is
+            // read back from there into the caller's ref argument.
+            object[] args = new object[] { creation, typeSGBDobj, fichierSdf, serveur, baseDonnees, login, motPasse, SSPI, message };
+            List<string> tables = (List<string>)DllAccessorHelper.InvokeMethod("ChargeCachePaie", Migration, args);
+            message = args[8] as string;
+            return tables;
         }
 
         public byte[] GetSqlCEConnexion(string nomFichier, byte[] motPasse)

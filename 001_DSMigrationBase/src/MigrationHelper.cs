@@ -201,12 +201,15 @@ namespace DSMigrationBase
 					wrapper = _Domain.CreateInstanceFromAndUnwrap(_getAssemblyName("DSMigrationHelper.dll"), "DSMigrationHelper.Loader");
 				}
 
-				// The message argument is copied into the object array. Changes made by the callee
-				// do not flow back to the caller's ref variable.
-				return (List<string>)DllAccessorHelper.InvokeMethod("ChargeCachePaie"
+				// The message argument is copied into the object array; the callee's change is read
+				// back from it into the caller's ref variable.
+				object[] args = new object[] { creation, typeSGBDobj, fichierSdf, serveur, baseDonnees, login, _motPasse, SSPI, message };
+				List<string> tables = (List<string>)DllAccessorHelper.InvokeMethod("ChargeCachePaie"
 					, wrapper
-					, new object[] { creation, typeSGBDobj, fichierSdf, serveur, baseDonnees, login, _motPasse, SSPI, message }
+					, args
 				);
+				message = args[8] as string;
+				return tables;
 			}
 			finally
 			{

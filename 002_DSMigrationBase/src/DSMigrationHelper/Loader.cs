@@ -50,9 +50,12 @@ namespace DSMigrationHelper
 
         public List<String> ChargeCachePaie(Boolean creation, Object typeSGBDobj, String fichierSdf, String serveur, String baseDonnees, String login, Byte[] motPasse, Boolean SSPI, ref String message)
         {
-            // The ref message is passed inside the params array, so a value set by the library is
-            // not copied back to the caller's message.
-            return (List<String>)DSMigrationBase.DllAccessorHelper.InvokeMethod("ChargeCachePaie", this.Migration, creation, typeSGBDobj, fichierSdf, serveur, baseDonnees, login, motPasse, SSPI, message);
+            // The ref message is passed inside the params array, and the value set by the library
+            // is copied back from it to the caller's message.
+            Object[] args = new Object[] { creation, typeSGBDobj, fichierSdf, serveur, baseDonnees, login, motPasse, SSPI, message };
+            List<String> tables = (List<String>)DSMigrationBase.DllAccessorHelper.InvokeMethod("ChargeCachePaie", this.Migration, args);
+            message = args[8] as String;
+            return tables;
         }
 
         public Byte[] GetSqlCEConnexion(String nomFichier, Byte[] motPasse)

@@ -389,10 +389,11 @@ namespace System.Data.SqlServerCe
 
 		protected override void SetRowUpdatingHandler(DbDataAdapter adapter)
 		{
+			// Called with the old adapter (still DataAdapter) to let it go, then with the new one.
 			if (adapter == DataAdapter)
-				((SqlCeDataAdapter)adapter).RowUpdating += _rowUpdating;
-			else
 				((SqlCeDataAdapter)adapter).RowUpdating -= _rowUpdating;
+			else
+				((SqlCeDataAdapter)adapter).RowUpdating += _rowUpdating;
 		}
 
 		private void _rowUpdating(object sender, RowUpdatingEventArgs e)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Diagnostics;
@@ -63,31 +64,50 @@ namespace DSMigrationBase.Tests
 		{
 			Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
 			config.AppSettings.Settings.Remove(cle);
-			if (valeur != null)
-				config.AppSettings.Settings.Add(cle, valeur);
+			config.AppSettings.Settings.Add(cle, valeur);
 			config.Save();
 			ConfigurationManager.RefreshSection("appSettings");
 		}
 
 		/// <summary>
-		/// Runs the action on a UI thread, as Application.Run does for the program, and answers each
+		/// The one UI thread of the tests, as the program has one: Windows Forms under Mono posts to
+		/// the thread of the first synchronization context it made.
+		/// </summary>
+		private static readonly BlockingCollection<Action> _ui = _demarreUi();
+
+		private static BlockingCollection<Action> _demarreUi()
+		{
+			BlockingCollection<Action> file = new BlockingCollection<Action>();
+			Thread ui = new Thread(() =>
+			{
+				SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+				foreach (Action action in file.GetConsumingEnumerable())
+					action();
+			});
+			ui.IsBackground = true;
+			ui.SetApartmentState(ApartmentState.STA);
+			ui.Start();
+			return file;
+		}
+
+		/// <summary>
+		/// Runs the action on the UI thread, as Application.Run does for the program, and answers each
 		/// message box it shows (Yes or OK). Returns the texts of the message boxes, in order.
 		/// </summary>
 		public static List<string> Ecran(Action action)
 		{
 			List<string> messages = new List<string>();
 			Exception erreur = null;
-			Thread ui = new Thread(() =>
+			ManualResetEvent fini = new ManualResetEvent(false);
+			_ui.Add(() =>
 			{
-				SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 				try { action(); }
 				catch (Exception ex) { erreur = ex; }
+				finally { fini.Set(); }
 			});
-			ui.SetApartmentState(ApartmentState.STA);
-			ui.Start();
 			HashSet<Form> vues = new HashSet<Form>();
 			Stopwatch chrono = Stopwatch.StartNew();
-			while (!ui.Join(100))
+			while (!fini.WaitOne(100))
 			{
 				if (chrono.Elapsed > TimeSpan.FromMinutes(3))
 					throw new TimeoutException(string.Join(" / ", messages));

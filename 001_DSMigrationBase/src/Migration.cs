@@ -348,11 +348,14 @@ namespace DSMigrationBase
 				cmd = new SqlCommand("select count(*) from [" + tableName + "]", cnx as SqlConnection);
 
 			// count(*) always returns one row, so the first Read supplies the value. The final
-			// return 0 is reached only if no row comes back.
-			IDataReader dr = cmd.ExecuteReader();
-			while (dr.Read())
+			// return 0 is reached only if no row comes back. The reader is closed, since SQL Server
+			// allows one open reader a connection.
+			using (IDataReader dr = cmd.ExecuteReader())
 			{
-				return dr.GetInt32(0);
+				while (dr.Read())
+				{
+					return dr.GetInt32(0);
+				}
 			}
 
 			return 0;

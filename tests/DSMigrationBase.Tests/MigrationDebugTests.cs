@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -81,6 +82,37 @@ namespace DSMigrationBase.Tests
 			Assert.Equal(new object[] { "Élodie Bérard", "François Lefèvre", DBNull.Value }, Outils.Lit(destination, "select Nom from Salarie order by InstanceId"));
 
 			Assert.Equal(new[] { "Vérification OK", "Traitement terminé" }, Debug("button1_Click", Sdf(source, destination)));
+		}
+
+		[Theory]
+		[InlineData(null, null)]
+		[InlineData("MethodeTable", "true")]
+		[InlineData("MethodeSimple", "true")]
+		public void ChaqueMethodeMigreDansLeServeurEtLaVerificationLeConfirme(string cle, string valeur)
+		{
+			string source = Outils.CreeDossierExemple(Path.Combine(Outils.DossierTemporaire(), "PAIE_DS.sdf"));
+			Action<FmMigrationDebug> versServeur = form =>
+			{
+				Sdf(source, null)(form);
+				Outils.Champ<RadioButton>(form, "_rbDestinationSQLServer").Checked = true;
+				Outils.Champ<TextBox>(form, "_tbDestinationServeur").Text = Outils.Serveur;
+				Outils.Champ<TextBox>(form, "_tbDestinationBaseDonnees").Text = "METHODES_DS";
+				Outils.Champ<TextBox>(form, "_tbDestinationLogin").Text = Outils.Login;
+				Outils.Champ<TextBox>(form, "_tbDestinationMotPasse").Text = Outils.MotPasse;
+			};
+			if (cle != null)
+				Outils.Reglage(cle, valeur);
+			try
+			{
+				Assert.Equal("Traitement terminé", Debug("_btDemarrer_Click", versServeur).Last());
+			}
+			finally
+			{
+				if (cle != null)
+					Outils.Reglage(cle, "false");
+			}
+
+			Assert.Equal(new[] { "Vérification OK", "Traitement terminé" }, Debug("button1_Click", versServeur));
 		}
 
 		[Fact]

@@ -5,6 +5,8 @@ using System.Configuration;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -161,6 +163,38 @@ namespace DSMigrationBase.Tests
 				return sortie;
 			}
 		}
+
+		#region Serveur SQL
+		public const string Login = "sa";
+		public const string MotPasse = "Secret1!";
+		public static readonly string DonneesSql = DossierTemporaire();
+		private static readonly Lazy<string> _serveur = new Lazy<string>(_demarreServeur);
+
+		/// <summary>
+		/// Nom ("127.0.0.1,port") du remplaçant de SQL Server, démarré une fois sur un port libre.
+		/// </summary>
+		public static string Serveur { get { return _serveur.Value; } }
+
+		private static string _demarreServeur()
+		{
+			TcpListener libre = new TcpListener(IPAddress.Loopback, 0);
+			libre.Start();
+			int port = ((IPEndPoint)libre.LocalEndpoint).Port;
+			libre.Stop();
+			Process serveur = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" -port {1} -data \"{2}\" -login {3} -password {4}", Path.Combine(Bin, "TdsServer.exe"), port, DonneesSql, Login, MotPasse)) { UseShellExecute = false, RedirectStandardOutput = true });
+			serveur.StandardOutput.ReadLine();
+			AppDomain.CurrentDomain.DomainUnload += (s, e) => serveur.Kill();
+			return "127.0.0.1," + port;
+		}
+
+		/// <summary>
+		/// Nombre de lignes d'une table d'une base du serveur (lue dans son fichier SQLite).
+		/// </summary>
+		public static long Compte(string baseSql, string table)
+		{
+			return (long)Lit(Path.Combine(DonneesSql, baseSql + ".db"), "select count(*) from " + table)[0];
+		}
+		#endregion
 
 		public static T Champ<T>(object objet, string nom)
 		{

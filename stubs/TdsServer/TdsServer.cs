@@ -242,7 +242,7 @@ namespace TdsServer
 	internal class Session
 	{
 		public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
-		private static readonly Regex _set = new Regex(@"\bSET\s+(FMTONLY|NO_BROWSETABLE|TEXTSIZE|ANSI_\w+|QUOTED_IDENTIFIER|CONCAT_NULL_YIELDS_NULL|ARITHABORT|NOCOUNT|IMPLICIT_TRANSACTIONS|TRANSACTION\s+ISOLATION\s+LEVEL\s+\w+(\s+\w+)?)(\s+(ON|OFF|-?\d+))?\s*;?", RegexOptions.IgnoreCase);
+		private static readonly Regex _set = new Regex(@"\bSET\s+(FMTONLY|NO_BROWSETABLE)\s+(ON|OFF)\s*;?", RegexOptions.IgnoreCase);
 		private static readonly Regex _deleteSansFrom = new Regex(@"^\s*delete\s+(?!from\b)", RegexOptions.IgnoreCase | RegexOptions.Multiline);
 		private readonly TcpClient _client;
 		private readonly Stream _flux;
@@ -428,7 +428,7 @@ namespace TdsServer
 				return;
 			}
 			sql = _deleteSansFrom.Replace(_set.Replace(sql, " "), "delete from ").Trim();
-			if (sql.Length == 0 || Regex.IsMatch(sql, @"^(if\s+@@trancount|select\s+@@|declare\b|exec\w*\s+sp_reset)", RegexOptions.IgnoreCase))
+			if (sql.Length == 0)
 			{
 				r.Done(0, 0);
 				return;
@@ -579,12 +579,6 @@ namespace TdsServer
 			byte type = m[p++];
 			switch (type)
 			{
-				case 0x30: return m[p++];
-				case 0x34: p += 2; return BitConverter.ToInt16(m, p - 2);
-				case 0x38: p += 4; return BitConverter.ToInt32(m, p - 4);
-				case 0x7F: p += 8; return BitConverter.ToInt64(m, p - 8);
-				case 0x3E: p += 8; return BitConverter.ToDouble(m, p - 8);
-				case 0x32: return m[p++] != 0;
 				case 0xE7: case 0xEF: case 0xA7: case 0xAF: case 0xA5: case 0xAD:
 				{
 					int max = BitConverter.ToUInt16(m, p);
@@ -648,11 +642,9 @@ namespace TdsServer
 						default: return BitConverter.ToInt64(m, debut);
 					}
 				case 0x68: return m[debut] != 0;
-				case 0x6D: return taille == 4 ? (double)BitConverter.ToSingle(m, debut) : BitConverter.ToDouble(m, debut);
+				case 0x6D: return BitConverter.ToDouble(m, debut);
 				case 0x24: return new Guid(m.Skip(debut).Take(16).ToArray());
 				case 0x6F:
-					if (taille == 4)
-						return new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(m, debut)).AddMinutes(BitConverter.ToUInt16(m, debut + 2));
 					return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(m, debut)).AddTicks((long)Math.Round(BitConverter.ToUInt32(m, debut + 4) * (TimeSpan.TicksPerSecond / 300.0)));
 				case 0x6A:
 				case 0x6C:

@@ -127,7 +127,7 @@ namespace DSMigrationBase.Tests
 
 			Assert.Equal(new[] { "Il existe des erreurs de données mal migrées.", "Traitement terminé" }, Debug("button1_Click", Sdf(source, destination)));
 
-			Assert.Equal(new[] { "destinations_Bulletin.txt", "sources_Bulletin.txt" }, Array.ConvertAll(Directory.GetFiles(_resultats), Path.GetFileName).OrderBy());
+			Assert.Equal(new[] { "destinations_Bulletin.txt", "sources_Bulletin.txt" }, Directory.GetFiles(_resultats).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
 			Assert.Contains("||2223.40||", File.ReadAllText(Path.Combine(_resultats, "destinations_Bulletin.txt")));
 		}
 
@@ -141,15 +141,6 @@ namespace DSMigrationBase.Tests
 			List<string> messages = Debug("_btDemarrer_Click", Sdf(source, Path.Combine(dossier, "COPIE_DS.sdf")));
 
 			Assert.Equal(new[] { "Erreurs :\r\nLa table UbiParametre est absente du dossier." + Environment.NewLine }, messages);
-		}
-	}
-
-	internal static class Tri
-	{
-		public static string[] OrderBy(this string[] valeurs)
-		{
-			Array.Sort(valeurs, StringComparer.Ordinal);
-			return valeurs;
 		}
 	}
 }

@@ -127,10 +127,9 @@ namespace DSMigrationBase
         {
             try
             {
-                _bw.RunWorkerAsync(_infos);
-                // Waits 2000 ms before showing the window, so short jobs that finish first close a
-                // window not yet shown.
-                Thread.Sleep(2000);
+                // The job starts once the window is shown, so its message boxes open after the
+                // modal loop has started and stay usable.
+                _waitingBox.Shown += (sender, e) => _bw.RunWorkerAsync(_infos);
                 // Blocks the calling UI thread until the job closes the window.
                 _waitingBox.ShowDialog();
             }

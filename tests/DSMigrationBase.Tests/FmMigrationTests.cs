@@ -34,6 +34,22 @@ namespace DSMigrationBase.Tests
 		}
 
 		[Fact]
+		public void DesChampsVidesInterrompentLeTraitement()
+		{
+			List<string> messages = Outils.Ecran(() =>
+			{
+				using (FmMigration form = new FmMigration())
+				{
+					form.Show();
+					Outils.Clic(form, "_btDemarrer_Click");
+				}
+			});
+
+			Assert.Single(messages);
+			Assert.StartsWith("Traitement interrompu :\r\n", messages[0]);
+		}
+
+		[Fact]
 		public void LaFenetreMigreLeDossierDansLaBaseQueLaFenetreDeDebugRecopieDansUnSdf()
 		{
 			string dossier = Outils.DossierTemporaire();
@@ -55,6 +71,7 @@ namespace DSMigrationBase.Tests
 			});
 
 			Assert.Equal(new[] { "Traitement terminé" }, messages);
+			Assert.DoesNotContain(Application.OpenForms.OfType<FmAvancement>(), f => f.Visible);
 			Assert.Equal(4, Outils.Compte("FENETRE_DS", "Bulletin"));
 
 			string copie = Path.Combine(dossier, "COPIE_DS.sdf");

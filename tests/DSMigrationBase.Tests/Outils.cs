@@ -94,7 +94,8 @@ namespace DSMigrationBase.Tests
 
 		/// <summary>
 		/// Runs the action on the UI thread, as Application.Run does for the program, and answers each
-		/// message box it shows (Yes or OK). Returns the texts of the message boxes, in order.
+		/// message box it shows (Yes or OK) with a click on the X display, as a user does: a box that
+		/// cannot be clicked stays open. Returns the texts of the message boxes, in order.
 		/// </summary>
 		public static List<string> Ecran(Action action)
 		{
@@ -107,7 +108,7 @@ namespace DSMigrationBase.Tests
 				catch (Exception ex) { erreur = ex; }
 				finally { fini.Set(); }
 			});
-			HashSet<Form> vues = new HashSet<Form>();
+			Dictionary<Form, Stopwatch> vues = new Dictionary<Form, Stopwatch>();
 			Stopwatch chrono = Stopwatch.StartNew();
 			while (!fini.WaitOne(100))
 			{
@@ -118,10 +119,18 @@ namespace DSMigrationBase.Tests
 				catch (InvalidOperationException) { continue; }
 				foreach (Form boite in forms.Where(f => f.GetType().Name == "MessageBoxForm" && f.IsHandleCreated && f.Visible))
 				{
-					if (!vues.Add(boite))
+					string texte = (string)boite.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(boite);
+					if (!vues.ContainsKey(boite))
+					{
+						messages.Add(texte);
+						vues.Add(boite, Stopwatch.StartNew());
+					}
+					// A user reads the box before clicking, and clicks again while it stays open.
+					if (vues[boite].ElapsedMilliseconds < 3000)
 						continue;
-					messages.Add((string)boite.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(boite));
-					boite.BeginInvoke(new Action(() => boite.DialogResult = messages.Last().EndsWith("?") ? DialogResult.Yes : DialogResult.OK));
+					Button bouton = boite.Controls.OfType<Button>().First(b => b.Text == (texte.EndsWith("?") ? "Yes" : "OK"));
+					_xdotool("mousemove --window " + boite.Handle + " 1 1 mousemove --window " + bouton.Handle + " 5 5 click 1");
+					vues[boite].Restart();
 				}
 			}
 			if (erreur != null)

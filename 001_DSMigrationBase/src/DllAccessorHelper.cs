@@ -16,9 +16,9 @@ namespace DSMigrationBase
 
         public static Type GetType(AppDomain appDomain, string assemblyName, string name)
         {
-            // The unwrapped object is cast to Type, so the class named here must itself derive
-            // from Type or the cast throws.
-            return (Type)appDomain.CreateInstanceFromAndUnwrap(assemblyName, name);
+            // The assembly is loaded by its file into the domain and the type read from it; no
+            // instance is created.
+            return appDomain.Load(AssemblyName.GetAssemblyName(assemblyName)).GetType(name);
         }
 
         public static Type GetType(Assembly assembly, string name)

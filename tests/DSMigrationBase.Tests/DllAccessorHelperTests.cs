@@ -59,6 +59,7 @@ namespace DSMigrationBase.Tests
 			Assert.Equal("valeur", _appel(helper, "GetField", new[] { typeof(string), typeof(object) }, "Champ", cible));
 			Assert.Equal(Cible.Sorte.B, _appel(helper, "GetEnum", new[] { typeof(Type), typeof(string) }, typeof(Cible.Sorte), "B"));
 			Assert.Equal(typeof(Cible.Sorte), _appel(helper, "GetSousType", new[] { typeof(string), typeof(Type) }, "Sorte", typeof(Cible)));
+			Assert.Equal(typeof(Cible), _appel(helper, "GetType", new[] { typeof(AppDomain), typeof(string), typeof(string) }, AppDomain.CurrentDomain, typeof(Cible).Assembly.Location, typeof(Cible).FullName));
 			Assert.IsType<Cible>(_appel(helper, "CreateInstance", new[] { typeof(Type), typeof(object[]) }, typeof(Cible), new object[0]));
 		}
 	}

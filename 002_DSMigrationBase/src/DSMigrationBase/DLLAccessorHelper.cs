@@ -15,7 +15,7 @@ namespace DSMigrationBase
         public static Object CreateInstance(Type name, params Object[] args) { return Activator.CreateInstance(name, args); }
 
         //Permet de créer un type sur un domaine d'application. 
-        public static Type GetType(AppDomain appDomain, String assemblyName, String name) { return (Type)appDomain.CreateInstanceFromAndUnwrap(assemblyName, name); }
+        public static Type GetType(AppDomain appDomain, String assemblyName, String name) { return appDomain.Load(AssemblyName.GetAssemblyName(assemblyName)).GetType(name); }
         //Permet de créer un type sur l'assembly courant. 
         public static Type GetType(Assembly assembly, String name) { return assembly.GetType(name); }
         //Permet de créer un sous-type (l'appeler juste après avec le bon objet en argument)

@@ -27,6 +27,7 @@ namespace DSMigrationBase
         bool _debug;
         Form _parent;
         FmAvancement _waitingBox;
+        Exception _jobError;
 
         delegate void _doCloseWaitingBoxDelegate();
         delegate bool _setAvancementDelegate(string etape, string contenu, int position);
@@ -83,7 +84,8 @@ namespace DSMigrationBase
             catch (Exception ex)
             {
                 // The window is closed before rethrowing so the modal ShowDialog returns and the
-                // UI is not left blocked.
+                // UI is not left blocked; Execute then rethrows the error to its caller.
+                _jobError = ex;
                 _closeWaitingBox();
                 e.Cancel = true;
                 throw ex;
@@ -132,6 +134,8 @@ namespace DSMigrationBase
                 _waitingBox.Shown += (sender, e) => _bw.RunWorkerAsync(_infos);
                 // Blocks the calling UI thread until the job closes the window.
                 _waitingBox.ShowDialog();
+                if (_jobError != null)
+                    throw _jobError;
             }
             catch (Exception ex)
             {
@@ -144,6 +148,8 @@ namespace DSMigrationBase
         {
             _targetWithArgs = null;
             _doSetAvancement = null;
+            _waitingBox.Dispose();
+            _bw.Dispose();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -47,6 +48,20 @@ namespace DSMigrationBase.Tests
 
 			Assert.Single(messages);
 			Assert.StartsWith("Traitement interrompu :\r\n", messages[0]);
+		}
+
+		[Fact]
+		public void UneErreurDuTraitementRevientALAppelant()
+		{
+			Outils.Ecran(() =>
+			{
+				using (FmMigration form = new FmMigration())
+				using (FmAvancementHelper helper = new FmAvancementHelper(form, (bwHelper, infos, debug, silencieux) => { throw new InvalidOperationException("panne"); }, form, false))
+				{
+					form.Show();
+					Assert.Equal("panne", Assert.Throws<InvalidOperationException>(() => helper.Execute()).Message);
+				}
+			});
 		}
 
 		[Fact]

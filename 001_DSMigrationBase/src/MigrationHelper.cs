@@ -81,13 +81,13 @@ namespace DSMigrationBase
 			}
 			// Unlike GetSecureStringFromString, the result is not made read-only.
 			SecureString retour = new SecureString();
-			foreach (byte b in buffer)
+			foreach (char c in System.Text.Encoding.Default.GetString(buffer))
 			{
-				// Zero bytes are dropped, and each byte is widened directly to a char. This only
-				// reverses the ANSI encoding for single-byte characters, e.g. byte 0x41 gives 'A'.
-				if (b != 0)
+				// Zero characters are dropped. The bytes are read back with Encoding.Default, the
+				// encoding GetByteArrayFromSecureString uses.
+				if (c != 0)
 				{
-					retour.AppendChar((char)b);
+					retour.AppendChar(c);
 				}
 			}
 			return retour;

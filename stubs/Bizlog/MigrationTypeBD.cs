@@ -2,8 +2,7 @@
 // reflection. It holds only the members the Loaders call, on its own small payroll schema.
 // Rule of CalculeDeclarationFromIdDs: the source password of a dossier is "DS" followed by the
 // characters of its declaration id in reverse order (id "12345" gives "DS54321").
-// Passwords come in as bytes of Encoding.Default (MigrationHelper's encoding); strings go back as
-// ISO-8859-1 bytes, which MigrationHelper reads back one byte a character.
+// Strings cross as bytes of Encoding.Default, both ways (MigrationHelper's encoding).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -23,8 +22,6 @@ namespace Sage.Paie.Orchestra.Bizlog.Administration
 	/// </summary>
 	public class MigrationTypeBD
 	{
-		private static readonly Encoding _latin1 = Encoding.GetEncoding("iso-8859-1");
-
 		/// <summary>
 		/// Tables de paie et leur création, dans l'ordre de migration.
 		/// </summary>
@@ -72,7 +69,7 @@ namespace Sage.Paie.Orchestra.Bizlog.Administration
 				{
 					if (creation && !File.Exists(fichierSdf))
 						File.Create(fichierSdf).Dispose();
-					cnx = new SqlCeConnection(_latin1.GetString(GetSqlCEConnexion(fichierSdf, motPasse)));
+					cnx = new SqlCeConnection(Encoding.Default.GetString(GetSqlCEConnexion(fichierSdf, motPasse)));
 				}
 				else if (Equals(typeSGBD, TypeSGBD_SQLServer2005))
 				{
@@ -127,7 +124,7 @@ namespace Sage.Paie.Orchestra.Bizlog.Administration
 			builder["Data Source"] = nomFichier;
 			if (motPasse != null && motPasse.Length > 0)
 				builder["Password"] = Encoding.Default.GetString(motPasse);
-			return _latin1.GetBytes(builder.ConnectionString);
+			return Encoding.Default.GetBytes(builder.ConnectionString);
 		}
 
 		/// <summary>
@@ -139,7 +136,7 @@ namespace Sage.Paie.Orchestra.Bizlog.Administration
 				return null;
 			char[] id = Encoding.Default.GetString(idDs).ToCharArray();
 			Array.Reverse(id);
-			return _latin1.GetBytes("DS" + new string(id));
+			return Encoding.Default.GetBytes("DS" + new string(id));
 		}
 	}
 }

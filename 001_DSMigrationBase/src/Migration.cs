@@ -67,7 +67,7 @@ namespace DSMigrationBase
 		private bool _connecteDestination()
 		{
 			if (_infos.DestinationSQLCE)
-				_cnxDestination = _getSqlCEConnexion(_infos.DestinationSdf, _infos.SourceMotPasse);
+				_cnxDestination = _getSqlCEConnexion(_infos.DestinationSdf, _infos.DestinationMotPasse);
 			else
 				_cnxDestination = _getSqlConnexion(_infos.DestinationSSPI, _infos.DestinationServeur, _infos.DestinationBase, _infos.DestinationLogin, _infos.DestinationMotPasse);
 			return true;

@@ -749,15 +749,21 @@ namespace DSMigrationBase
 					}
 
 					erreurs = true;
+					// A table empty on one side only is badly migrated; the other side's file is kept.
+					if (srcOk != destOk)
+					{
+						erreurs = false;
+						ok = false;
+					}
 					if (srcOk && destOk)
 					{
 						using (System.IO.StreamReader srSource = new System.IO.StreamReader(_getFileName(tableName, true)))
 						using (System.IO.StreamReader srDestination = new System.IO.StreamReader(_getFileName(tableName, false)))
 						{
 							string ligneSource = srSource.ReadLine();
-							// Comparison stops at the first empty source line. A destination file
-							// that has extra rows past the end of the source is not detected.
-							while (!string.IsNullOrEmpty(ligneSource))
+							// Comparison goes on until both files end, so a destination with extra
+							// rows, or a source line left empty by null values, is compared too.
+							while (ligneSource != null || !srDestination.EndOfStream)
 							{
 								string ligneDestination = srDestination.ReadLine();
 								if (ligneSource != ligneDestination)

@@ -122,12 +122,13 @@ namespace DSMigrationBase.Tests
 			string source = Outils.CreeDossierExemple(Path.Combine(dossier, "PAIE_DS.sdf"));
 			string destination = Outils.CreeDossierExemple(Path.Combine(dossier, "COPIE_DS.sdf"));
 			Outils.Lit(destination, "update Bulletin set Net = 2223.40 where InstanceId = 10");
+			Outils.Lit(destination, "delete from UbiParametre");
 			if (Directory.Exists(_resultats))
 				Directory.Delete(_resultats, true);
 
 			Assert.Equal(new[] { "Il existe des erreurs de données mal migrées.", "Traitement terminé" }, Debug("button1_Click", Sdf(source, destination)));
 
-			Assert.Equal(new[] { "destinations_Bulletin.txt", "sources_Bulletin.txt" }, Directory.GetFiles(_resultats).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
+			Assert.Equal(new[] { "destinations_Bulletin.txt", "sources_Bulletin.txt", "sources_UbiParametre.txt" }, Directory.GetFiles(_resultats).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
 			Assert.Contains("||2223.40||", File.ReadAllText(Path.Combine(_resultats, "destinations_Bulletin.txt")));
 		}
 

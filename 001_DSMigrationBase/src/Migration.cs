@@ -1259,10 +1259,14 @@ namespace DSMigrationBase
 							sw.Close();
 						}
 					}
-					using (System.IO.StreamWriter sw = new System.IO.StreamWriter(_globalLog, true))
+					// Without -prh nor -log there is no global log to write to.
+					if (!string.IsNullOrEmpty(_globalLog))
 					{
-						sw.WriteLine(string.Format("ERREUR - Migration du dossier {0} => consultez le fichier {1} - Temps={2}", _dossierSdf, _errorLog, tps));
-						sw.Close();
+						using (System.IO.StreamWriter sw = new System.IO.StreamWriter(_globalLog, true))
+						{
+							sw.WriteLine(string.Format("ERREUR - Migration du dossier {0} => consultez le fichier {1} - Temps={2}", _dossierSdf, _errorLog, tps));
+							sw.Close();
+						}
 					}
 				}
 			}

@@ -14,7 +14,7 @@ namespace DSMigrationBase.Tests
 		}
 
 		[Fact]
-		public void SansServeurLeJournalDErreurLeDit()
+		public void UnArgumentManquantEstDitDansLeJournalDErreur()
 		{
 			string dossier = Outils.DossierTemporaire();
 			Outils.CreeDossierExemple(Path.Combine(dossier, "PAIE_DS.sdf"));
@@ -26,6 +26,10 @@ namespace DSMigrationBase.Tests
 			Assert.Contains("Il faut indiquer le serveur SQL de destination.", erreurs);
 			Assert.StartsWith("ERREUR - Migration du dossier", File.ReadAllText(Path.Combine(dossier, "MigrationDS.log")));
 			Assert.True(File.Exists(Path.Combine(dossier, "PAIE_DS.sdf")));
+
+			_main("-server", "localhost", "-errorlog", Path.Combine(dossier, "sans-prh.log"));
+
+			Assert.Contains("Il faut indiquer le dossier à migrer.", File.ReadAllText(Path.Combine(dossier, "sans-prh.log")));
 		}
 
 		[Fact]

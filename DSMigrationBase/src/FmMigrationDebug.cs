@@ -46,7 +46,7 @@ namespace DSMigrationBase
         private System.Windows.Forms.TextBox _tbDestinationSdf;
         private System.Windows.Forms.CheckBox _ckSourceSSPI;
         private System.Windows.Forms.CheckBox _ckDestinationSSPI;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button _btVerifier;
         private System.Windows.Forms.Label _lbSourceMotPasseCE;
         private System.Windows.Forms.TextBox _tbSourceMotPasseCE;
 
@@ -217,7 +217,7 @@ namespace DSMigrationBase
             get { return MigrationHelper.GetSecureStringFromString(_tbDestinationMotPasse.Text); }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void _btVerifier_Click(object sender, EventArgs e)
         {
             // Runs the check instead of the migration, with the same settings as the start button.
             Migration.VerifieMigration(this, this);
@@ -281,7 +281,7 @@ namespace DSMigrationBase
             this._rbDestinationSQLServer = new System.Windows.Forms.RadioButton();
             this._rbDestinationSQLCE = new System.Windows.Forms.RadioButton();
             this._pnBottom = new System.Windows.Forms.Panel();
-            this.button1 = new System.Windows.Forms.Button();
+            this._btVerifier = new System.Windows.Forms.Button();
             this._btDemarrer = new System.Windows.Forms.Button();
             this._gbSource.SuspendLayout();
             this._gbDestination.SuspendLayout();
@@ -604,7 +604,7 @@ namespace DSMigrationBase
             //
             // _pnBottom
             //
-            this._pnBottom.Controls.Add(this.button1);
+            this._pnBottom.Controls.Add(this._btVerifier);
             this._pnBottom.Controls.Add(this._btDemarrer);
             this._pnBottom.Dock = System.Windows.Forms.DockStyle.Bottom;
             this._pnBottom.Location = new System.Drawing.Point(15, 838);
@@ -612,15 +612,15 @@ namespace DSMigrationBase
             this._pnBottom.Size = new System.Drawing.Size(1017, 91);
             this._pnBottom.TabIndex = 2;
             //
-            // button1
+            // _btVerifier
             //
-            this.button1.Location = new System.Drawing.Point(648, 26);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(112, 35);
-            this.button1.TabIndex = 1;
-            this.button1.Text = "Vérifier";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this._btVerifier.Location = new System.Drawing.Point(648, 26);
+            this._btVerifier.Name = "_btVerifier";
+            this._btVerifier.Size = new System.Drawing.Size(112, 35);
+            this._btVerifier.TabIndex = 1;
+            this._btVerifier.Text = "Vérifier";
+            this._btVerifier.UseVisualStyleBackColor = true;
+            this._btVerifier.Click += new System.EventHandler(this._btVerifier_Click);
             //
             // _btDemarrer
             //

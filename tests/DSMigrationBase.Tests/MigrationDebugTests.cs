@@ -81,7 +81,7 @@ namespace DSMigrationBase.Tests
 				Assert.Equal(Outils.Lit(source, "select count(*) from " + table), Outils.Lit(destination, "select count(*) from " + table));
 			Assert.Equal(new object[] { "Élodie Bérard", "François Lefèvre", DBNull.Value }, Outils.Lit(destination, "select Nom from Salarie order by InstanceId"));
 
-			Assert.Equal(new[] { "Vérification OK", "Traitement terminé" }, Debug("button1_Click", Sdf(source, destination)));
+			Assert.Equal(new[] { "Vérification OK", "Traitement terminé" }, Debug("_btVerifier_Click", Sdf(source, destination)));
 		}
 
 		[Theory]
@@ -112,7 +112,7 @@ namespace DSMigrationBase.Tests
 					Outils.Reglage(cle, "false");
 			}
 
-			Assert.Equal(new[] { "Vérification OK", "Traitement terminé" }, Debug("button1_Click", versServeur));
+			Assert.Equal(new[] { "Vérification OK", "Traitement terminé" }, Debug("_btVerifier_Click", versServeur));
 		}
 
 		[Fact]
@@ -126,7 +126,7 @@ namespace DSMigrationBase.Tests
 			if (Directory.Exists(_resultats))
 				Directory.Delete(_resultats, true);
 
-			Assert.Equal(new[] { "Il existe des erreurs de données mal migrées.", "Traitement terminé" }, Debug("button1_Click", Sdf(source, destination)));
+			Assert.Equal(new[] { "Il existe des erreurs de données mal migrées.", "Traitement terminé" }, Debug("_btVerifier_Click", Sdf(source, destination)));
 
 			Assert.Equal(new[] { "destinations_Bulletin.txt", "sources_Bulletin.txt", "sources_UbiParametre.txt" }, Directory.GetFiles(_resultats).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
 			Assert.Contains("||2223.40||", File.ReadAllText(Path.Combine(_resultats, "destinations_Bulletin.txt")));

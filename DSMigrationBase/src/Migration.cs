@@ -41,8 +41,7 @@ namespace DSMigrationBase
 		#region connexions
 		private static IDbConnection _getSqlCEConnexion(string nomFichier, SecureString motPasse)
 		{
-			System.Data.SqlServerCe.SqlCeConnection cnx = new System.Data.SqlServerCe.SqlCeConnection(MigrationHelper.GetStringFromSecureString(MigrationHelper.GetSqlCEConnexion(nomFichier, motPasse)));
-			return cnx;
+			return new System.Data.SqlServerCe.SqlCeConnection(MigrationHelper.GetStringFromSecureString(MigrationHelper.GetSqlCEConnexion(nomFichier, motPasse)));
 		}
 
 		private static IDbConnection _getSqlConnexion(bool sspi, string nomServeur, string nomBase, string login, SecureString motPasse)
@@ -84,11 +83,11 @@ namespace DSMigrationBase
 
 		private IDbCommand _getReader(string tableName, bool sqlCE, IDbConnection cnx, string columns)
 		{
-			IDbCommand reader = cnx.CreateCommand();
+			IDbCommand cmd = cnx.CreateCommand();
 			// The column list comes from the destination schema, so the reader's fields line up
 			// one to one with the insert parameters built from that same schema.
-			reader.CommandText = "select " + columns + " from [" + tableName + "]";
-			return reader;
+			cmd.CommandText = "select " + columns + " from [" + tableName + "]";
+			return cmd;
 		}
 
 		private bool _insertRows_Reader
@@ -160,9 +159,8 @@ namespace DSMigrationBase
 						ligne++;
 						// Progress maps row 1 to 3 and the last row just under 100, so steps 1 and
 						// 2 stay free for the earlier stages. With total = 200 and ligne = 101: 3
-						// + (100 * 97 / 200) = 3 + 48 = 51. The product is computed in int, so the
-						// truncation has already happened before the decimal cast.
-						int position = 3 + (int)Math.Truncate((decimal)((ligne - 1) * 97 / total));
+						// + (100 * 97 / 200) = 3 + 48 = 51, the int division truncating.
+						int position = 3 + (ligne - 1) * 97 / total;
 						if (!_setAvancement(bwHelper, etape, string.Format("Copie ligne {0}/{1}", ligne, total), position))
 						{
 							// result = 1 tells the caller the user cancelled, as opposed to a
@@ -362,7 +360,7 @@ namespace DSMigrationBase
 		}
 		#endregion
 
-		#region migraitnos
+		#region migrations
 		/// <summary>
 		/// Returns 0 on success, 1 on cancellation and 2 on error or a row-count mismatch, with
 		/// details appended to sb. Both connections are opened here and always closed in finally,
@@ -477,7 +475,7 @@ namespace DSMigrationBase
 					ligne++;
 					// With countTable = 0 the loop body never runs, so the division by zero cannot
 					// happen.
-					int position = 3 + (int)Math.Truncate((decimal)((ligne - 1) * 97 / countTable));
+					int position = 3 + (ligne - 1) * 97 / countTable;
 					if (!_setAvancement(bwHelper, etape, string.Format("Copie ligne {0}/{1}", ligne, countTable), position))
 						return 1;
 				}
@@ -584,7 +582,7 @@ namespace DSMigrationBase
 					}
 
 					ligne++;
-					int position = 3 + (int)Math.Truncate((decimal)((ligne - 1) * 97 / countTable));
+					int position = 3 + (ligne - 1) * 97 / countTable;
 					if (!_setAvancement(bwHelper, etape, string.Format("Copie ligne {0}/{1}", ligne, countTable), position))
 						return 1;
 				}
@@ -738,7 +736,7 @@ namespace DSMigrationBase
 				{
 					bool srcOk;
 					bool destOk;
-					bool erreurs;
+					bool identiques;
 
 					using (System.IO.StreamWriter swSource = new System.IO.StreamWriter(_getFileName(tableName, true)))
 					using (System.IO.StreamWriter swDestination = new System.IO.StreamWriter(_getFileName(tableName, false)))
@@ -748,11 +746,11 @@ namespace DSMigrationBase
 						swDestination.Close();
 					}
 
-					erreurs = true;
+					identiques = true;
 					// A table empty on one side only is badly migrated; the other side's file is kept.
 					if (srcOk != destOk)
 					{
-						erreurs = false;
+						identiques = false;
 						ok = false;
 					}
 					if (srcOk && destOk)
@@ -768,10 +766,10 @@ namespace DSMigrationBase
 								string ligneDestination = srDestination.ReadLine();
 								if (ligneSource != ligneDestination)
 								{
-									// The flag is inverted: erreurs turns false when a difference
-									// is found. The files are deleted when erreurs is true, so
-									// they are kept only for tables that differ.
-									erreurs = false;
+									// A difference turns identiques false. The files are deleted
+									// when it stays true, so they are kept only for tables that
+									// differ.
+									identiques = false;
 									ok = false;
 									break;
 								}
@@ -779,9 +777,9 @@ namespace DSMigrationBase
 							}
 						}
 					}
-					if (!srcOk || erreurs)
+					if (!srcOk || identiques)
 						System.IO.File.Delete(_getFileName(tableName, true));
-					if (!destOk || erreurs)
+					if (!destOk || identiques)
 						System.IO.File.Delete(_getFileName(tableName, false));
 				}
 			}

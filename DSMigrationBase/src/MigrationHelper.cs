@@ -63,8 +63,7 @@ namespace DSMigrationBase
 			// utilisation d'un networkcredential pour récupérer la chaine et ne pas laisser trainer le secureString
 			// Comme on n'a pas le contrôle sur le process de GC, l'assurance de la protection de la chaine n'est donc pas absolue
 			NetworkCredential cred = new NetworkCredential("", secure);
-			string chaine = cred.Password;
-			return chaine;
+			return cred.Password;
 		}
 		#endregion GetStringFromSecureString
 		#region GetSecureStringFromByteArray
@@ -108,8 +107,7 @@ namespace DSMigrationBase
 			// Encoding.Default is the machine's ANSI code page, so characters outside it are lost
 			// or replaced before the bytes cross domains.
 			string chaine = new NetworkCredential("", secure).Password;
-			byte[] buffer = System.Text.Encoding.Default.GetBytes(chaine);
-			return buffer;
+			return System.Text.Encoding.Default.GetBytes(chaine);
 		}
 		#endregion GetByteArrayFromSecureString
 		#region Gestion des domaines
@@ -119,10 +117,9 @@ namespace DSMigrationBase
 		/// <returns></returns>
 		private static AppDomain _getNewDomain()
 		{
-			string name = "main";
 			// The new domain reuses the current evidence and setup information, so it resolves
 			// assemblies from the same base directory.
-			return AppDomain.CreateDomain(name, AppDomain.CurrentDomain.Evidence, AppDomain.CurrentDomain.SetupInformation);
+			return AppDomain.CreateDomain("main", AppDomain.CurrentDomain.Evidence, AppDomain.CurrentDomain.SetupInformation);
 		}
 		/// <summary>
 		/// Retourne le path d'une DLL située dans le même répertoire 
@@ -166,13 +163,13 @@ namespace DSMigrationBase
 					wrapper = _Domain.CreateInstanceFromAndUnwrap(_getAssemblyName("DSMigrationHelper.dll"), "DSMigrationHelper.Loader");
 				}
 				// Any non-bool or null result is treated as false.
-				bool? oldVersionMigration  = DllAccessorHelper.InvokeMethod("VerifieMigrationVersion"
+				bool? versionOk = DllAccessorHelper.InvokeMethod("VerifieMigrationVersion"
 					, wrapper
 					, new object[] { applicationProductVersion }
 				) as bool?;
 				// Unloading in finally runs after the return value is computed, so the result is
 				// already marshalled back before the domain goes away.
-				return (oldVersionMigration.HasValue && oldVersionMigration.Value);
+				return (versionOk.HasValue && versionOk.Value);
 			}
 			finally
 			{

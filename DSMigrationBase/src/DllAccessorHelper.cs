@@ -9,9 +9,9 @@ namespace DSMigrationBase
     /// </summary>
     public static class DllAccessorHelper
     {
-        public static object CreateInstance(Type name, params object[] args)
+        public static object CreateInstance(Type type, params object[] args)
         {
-            return Activator.CreateInstance(name, args);
+            return Activator.CreateInstance(type, args);
         }
 
         public static Type GetType(AppDomain appDomain, string assemblyName, string name)

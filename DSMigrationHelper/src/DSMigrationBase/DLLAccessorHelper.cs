@@ -12,7 +12,7 @@ namespace DSMigrationBase
         #region Methods
 
         //Permet de créer une nouvelle instance d'objet
-        public static Object CreateInstance(Type name, params Object[] args) { return Activator.CreateInstance(name, args); }
+        public static Object CreateInstance(Type type, params Object[] args) { return Activator.CreateInstance(type, args); }
 
         //Permet de créer un type sur un domaine d'application. 
         public static Type GetType(AppDomain appDomain, String assemblyName, String name) { return appDomain.Load(AssemblyName.GetAssemblyName(assemblyName)).GetType(name); }

@@ -7,7 +7,7 @@ using Xunit;
 namespace DSMigrationBase.Tests
 {
 	/// <summary>
-	/// Job 8 : les deux copies de DllAccessorHelper (celle de l'exe et celle de DSMigrationHelper.dll).
+	/// Les deux copies de DllAccessorHelper (celle de l'exe et celle de DSMigrationHelper.dll).
 	/// </summary>
 	public class DllAccessorHelperTests
 	{

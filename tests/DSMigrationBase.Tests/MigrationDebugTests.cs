@@ -9,7 +9,7 @@ using Xunit;
 namespace DSMigrationBase.Tests
 {
 	/// <summary>
-	/// Jobs 2, 3, 5, 6 et 7 entre deux fichiers .sdf, par la fenêtre de debug.
+	/// La fenêtre de debug : migration, vérification, méthodes, mode de chargement et version de l'outil.
 	/// </summary>
 	public class MigrationDebugTests
 	{

@@ -4,7 +4,7 @@ using Xunit;
 namespace DSMigrationBase.Tests
 {
 	/// <summary>
-	/// Job 4 : la migration silencieuse, lancée par le Main de l'exe.
+	/// La migration silencieuse, lancée par le Main de l'exe.
 	/// </summary>
 	public class SilencieuxTests
 	{
